@@ -35,6 +35,12 @@ namespace clt
                 PUBLICDNSIP1 = "203.0.113.20";  
                 PUBLICDNSIP2 = "203.0.113.21"; 
             }
+
+            String DnsIp = Environment.GetEnvironmentVariable("CLT_DNSIP");
+            if (!String.IsNullOrEmpty(DnsIp))
+            {
+                PRIVATEDNSIP1 = PRIVATEDNSIP2 = PUBLICDNSIP1 = PUBLICDNSIP2 = DnsIp;
+            }
         }
 
     }
