@@ -34,6 +34,7 @@ namespace clt
             AppNameVer = sobj.appNameVersion();
             Ostype = sobj.GetOstype();
             machineName = sobj.GetMachineName();
+            MacAddress = sobj.GetMACAddress();
             commonData = AppNameVer + "&HDSERIALNO=" + HDserialNO + "&SYSIP="+IPAddress + "&OSTYPE="+Ostype + "&MACHINENAME="+machineName + "&MACADDRESS="+MacAddress;
             
             
