@@ -69,6 +69,7 @@ namespace clt
             systemInfo sobj = new systemInfo();
             Assert.Contains("REQUEST=balance of account 42\n", reply);
             Assert.Contains("HDSERIALNO=" + sobj.GetHDSerialNo() + "\n", reply);
+            Assert.NotEqual("", sobj.GetHDSerialNo());
             Assert.NotEqual("", sobj.GetMACAddress());
             Assert.EndsWith("MACADDRESS=" + sobj.GetMACAddress(), reply);
         }

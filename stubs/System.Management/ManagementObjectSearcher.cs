@@ -1,6 +1,7 @@
 // Stand-in for WMI (System.Management), which Mono ships empty: only what clt.systemInfo calls.
-// Win32_DiskDrive finds each disk in /sys/block that has a serial (SerialNumber);
-// Win32_NetworkAdapterConfiguration each network interface that has a hardware address (MacAddress).
+// Win32_DiskDrive lists each disk in /sys/block with its serial (SerialNumber);
+// Win32_NetworkAdapterConfiguration each network interface, by ifindex as WMI lists by Index, with its hardware address (MacAddress).
+// As in WMI, a value that a device lacks is null.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -33,7 +34,7 @@ namespace System.Management
         private static ManagementObjectCollection Read(String folder, String property, params String[] files)
         {
             ManagementObjectCollection found = new ManagementObjectCollection();
-            foreach (String device in Directory.GetDirectories(folder).OrderBy(name => name))
+            foreach (String device in Directory.GetDirectories(folder).OrderBy(Index).ThenBy(name => name))
             {
                 String file = files.Select(name => Path.Combine(device, name)).FirstOrDefault(File.Exists);
                 String value = file == null ? "" : File.ReadAllText(file).Trim();
@@ -43,14 +44,17 @@ namespace System.Management
                 }
 
                 // no serial, or no hardware address (empty, or all zeros as on the loopback)
-                if (value.Trim(':', '0') != "")
-                {
-                    ManagementObject wmiObject = new ManagementObject();
-                    wmiObject.Properties[property] = value;
-                    found.Add(wmiObject);
-                }
+                ManagementObject wmiObject = new ManagementObject();
+                wmiObject.Properties[property] = value.Trim(':', '0') == "" ? null : value;
+                found.Add(wmiObject);
             }
             return found;
+        }
+
+        private static int Index(String device)
+        {
+            String file = Path.Combine(device, "ifindex");
+            return File.Exists(file) ? int.Parse(File.ReadAllText(file).Trim()) : 0;
         }
     }
 

@@ -17,7 +17,7 @@ namespace clt
             ManagementObjectSearcher serSearch = new ManagementObjectSearcher("SELECT * FROM Win32_DiskDrive");
             foreach (ManagementObject wmi_HD in serSearch.Get())
             {
-                HDserialNO = wmi_HD.GetPropertyValue("SerialNumber").ToString();
+                HDserialNO = (wmi_HD.GetPropertyValue("SerialNumber") ?? HDserialNO).ToString();
             }
 
             return HDserialNO;
@@ -46,7 +46,7 @@ namespace clt
 
                 if (mac == string.Empty)
                 {
-                    mac = mo["MacAddress"].ToString();
+                    mac = (mo["MacAddress"] ?? string.Empty).ToString();
                 }
                 mo.Dispose();
             }
