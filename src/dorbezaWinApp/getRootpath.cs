@@ -137,12 +137,11 @@ namespace clt
         public void setConfigIP(String ConnIP)
         {
             String[] ConnStr;
-            String TempIPStr = ConnIP;
-            if (!TempIPStr.Contains("$$$"))
+            if (!ConnIP.Contains("$$$"))
             {
                 return;
             }
-            ConnStr = System.Text.RegularExpressions.Regex.Split(TempIPStr.Trim(), ":");
+            ConnStr = System.Text.RegularExpressions.Regex.Split(ConnIP.Trim(), ":");
 
             ConfigData.UrlPathStr = "http://" + ConnStr[0] + ConfigData.UrlPhpPath;
 
