@@ -46,8 +46,7 @@ namespace clt
             encryptData = sobj.UrlEncode(encryptData);
             encryptData = commonData + "&QEKEY=" + encryptuserKey + "&ENCRYPT=" + encryptData;
           
-            String Url1 = "";
-            Url1 = ConfigData.UrlPathStr + UrlAdd;
+            String Url1 = ConfigData.UrlPathStr + UrlAdd;
 
             String urlValue = string.Empty;
 
@@ -79,12 +78,12 @@ namespace clt
                 using (StreamReader member_reader = new StreamReader(ResStream, System.Text.Encoding.UTF8))
                 {
                     Char[] buffer = new char[256];
-                    int count = member_reader.Read(buffer, 0, 256);
+                    int count = member_reader.Read(buffer, 0, buffer.Length);
                     while (count > 0)
                     {
                         String outputData = new String(buffer, 0, count);
                         urlValue = urlValue + outputData;
-                        count = member_reader.Read(buffer, 0, 256);
+                        count = member_reader.Read(buffer, 0, buffer.Length);
                     }
 
 
