@@ -141,17 +141,17 @@ namespace clt
             key = "KEY_PREFIX_PLACEHOLDER" + key;
 
             var bytes = Convert.FromBase64String(text);
-            byte[] encr = new byte[bytes.Length];
+            byte[] decr = new byte[bytes.Length];
 
             for (int i = 0; i < bytes.Length; i++)
             {
-                encr[i] = (Byte)(bytes[i] ^ key[i % key.Length]);
+                decr[i] = (Byte)(bytes[i] ^ key[i % key.Length]);
             }
 
 
 
 
-            String inputStr = Encoding.UTF8.GetString(encr);
+            String inputStr = Encoding.UTF8.GetString(decr);
 
         
             return inputStr;
